@@ -112,7 +112,7 @@ namespace UserModule_CYRENOR
                     // value starts at position 16. The count is the position of "db", and Mid
                     // stops at the end of RX if the count runs past it.
                     __context__.SourceCodeLine = 66;
-                    ((CrestronString)ALLGROUPSVOLUME__DOLLAR__) .UpdateValue ( Functions.Mid ( RX ,  (int) ( ALLGROUPSVOLUMEIDX + 15 ) ,  (int) ( ALLGROUPSVOLUMECR ) )  ) ; 
+                    ALLGROUPSVOLUME__DOLLAR__ .UpdateValue ( Functions.Mid ( RX , ALLGROUPSVOLUMEIDX + 15 , ALLGROUPSVOLUMECR )  ) ; 
                     } 
                 
                 
@@ -126,7 +126,7 @@ namespace UserModule_CYRENOR
                     __context__.SourceCodeLine = 73;
                     GROUPAVOLUMECR = (ushort) ( Functions.Find( "db" , RX ) ) ; 
                     __context__.SourceCodeLine = 74;
-                    ((CrestronString)GROUPAVOLUME__DOLLAR__) .UpdateValue ( Functions.Mid ( RX ,  (int) ( GROUPAVOLUMEIDX + 12 ) ,  (int) ( GROUPAVOLUMECR ) )  ) ; 
+                    GROUPAVOLUME__DOLLAR__ .UpdateValue ( Functions.Mid ( RX , GROUPAVOLUMEIDX + 12 , GROUPAVOLUMECR )  ) ; 
                     } 
                 
                 
@@ -138,7 +138,7 @@ namespace UserModule_CYRENOR
                     __context__.SourceCodeLine = 80;
                     GROUPBVOLUMECR = (ushort) ( Functions.Find( "db" , RX ) ) ; 
                     __context__.SourceCodeLine = 81;
-                    ((CrestronString)GROUPBVOLUME__DOLLAR__) .UpdateValue ( Functions.Mid ( RX ,  (int) ( GROUPBVOLUMEIDX + 12 ) ,  (int) ( GROUPBVOLUMECR ) )  ) ; 
+                    GROUPBVOLUME__DOLLAR__ .UpdateValue ( Functions.Mid ( RX , GROUPBVOLUMEIDX + 12 , GROUPBVOLUMECR )  ) ; 
                     } 
                 
                 
@@ -150,7 +150,7 @@ namespace UserModule_CYRENOR
                     __context__.SourceCodeLine = 87;
                     GROUPCVOLUMECR = (ushort) ( Functions.Find( "db" , RX ) ) ; 
                     __context__.SourceCodeLine = 88;
-                    ((CrestronString)GROUPCVOLUME__DOLLAR__) .UpdateValue ( Functions.Mid ( RX ,  (int) ( GROUPCVOLUMEIDX + 12 ) ,  (int) ( GROUPCVOLUMECR ) )  ) ; 
+                    GROUPCVOLUME__DOLLAR__ .UpdateValue ( Functions.Mid ( RX , GROUPCVOLUMEIDX + 12 , GROUPCVOLUMECR )  ) ; 
                     } 
                 
                 
@@ -162,7 +162,7 @@ namespace UserModule_CYRENOR
                     __context__.SourceCodeLine = 94;
                     GROUPDVOLUMECR = (ushort) ( Functions.Find( "db" , RX ) ) ; 
                     __context__.SourceCodeLine = 95;
-                    ((CrestronString)GROUPDVOLUME__DOLLAR__) .UpdateValue ( Functions.Mid ( RX ,  (int) ( GROUPDVOLUMEIDX + 12 ) ,  (int) ( GROUPDVOLUMECR ) )  ) ; 
+                    GROUPDVOLUME__DOLLAR__ .UpdateValue ( Functions.Mid ( RX , GROUPDVOLUMEIDX + 12 , GROUPDVOLUMECR )  ) ; 
                     } 
                 
                 
@@ -174,7 +174,7 @@ namespace UserModule_CYRENOR
                     __context__.SourceCodeLine = 101;
                     GROUPEVOLUMECR = (ushort) ( Functions.Find( "db" , RX ) ) ; 
                     __context__.SourceCodeLine = 102;
-                    ((CrestronString)GROUPEVOLUME__DOLLAR__) .UpdateValue ( Functions.Mid ( RX ,  (int) ( GROUPEVOLUMEIDX + 12 ) ,  (int) ( GROUPEVOLUMECR ) )  ) ; 
+                    GROUPEVOLUME__DOLLAR__ .UpdateValue ( Functions.Mid ( RX , GROUPEVOLUMEIDX + 12 , GROUPEVOLUMECR )  ) ; 
                     } 
                 
                 
@@ -186,7 +186,7 @@ namespace UserModule_CYRENOR
                     __context__.SourceCodeLine = 108;
                     GROUPFVOLUMECR = (ushort) ( Functions.Find( "db" , RX ) ) ; 
                     __context__.SourceCodeLine = 109;
-                    ((CrestronString)GROUPFVOLUME__DOLLAR__) .UpdateValue ( Functions.Mid ( RX ,  (int) ( GROUPFVOLUMEIDX + 12 ) ,  (int) ( GROUPFVOLUMECR ) )  ) ; 
+                    GROUPFVOLUME__DOLLAR__ .UpdateValue ( Functions.Mid ( RX , GROUPFVOLUMEIDX + 12 , GROUPFVOLUMECR )  ) ; 
                     } 
                 
                 
@@ -198,7 +198,7 @@ namespace UserModule_CYRENOR
                     __context__.SourceCodeLine = 115;
                     GROUPGVOLUMECR = (ushort) ( Functions.Find( "db" , RX ) ) ; 
                     __context__.SourceCodeLine = 116;
-                    ((CrestronString)GROUPGVOLUME__DOLLAR__) .UpdateValue ( Functions.Mid ( RX ,  (int) ( GROUPGVOLUMEIDX + 12 ) ,  (int) ( GROUPGVOLUMECR ) )  ) ; 
+                    GROUPGVOLUME__DOLLAR__ .UpdateValue ( Functions.Mid ( RX , GROUPGVOLUMEIDX + 12 , GROUPGVOLUMECR )  ) ; 
                     } 
                 
                 
@@ -210,7 +210,7 @@ namespace UserModule_CYRENOR
                     __context__.SourceCodeLine = 122;
                     GROUPHVOLUMECR = (ushort) ( Functions.Find( "db" , RX ) ) ; 
                     __context__.SourceCodeLine = 123;
-                    ((CrestronString)GROUPHVOLUME__DOLLAR__) .UpdateValue ( Functions.Mid ( RX ,  (int) ( GROUPHVOLUMEIDX + 12 ) ,  (int) ( GROUPHVOLUMECR ) )  ) ; 
+                    GROUPHVOLUME__DOLLAR__ .UpdateValue ( Functions.Mid ( RX , GROUPHVOLUMEIDX + 12 , GROUPHVOLUMECR )  ) ; 
                     } 
                 
                 
