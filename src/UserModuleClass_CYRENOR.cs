@@ -18,7 +18,7 @@ namespace UserModule_CYRENOR
     {
         /// <summary>
         /// This critical section is static, so it is shared by every instance of the module. It is
-        /// not used in the code shown here.
+        /// not used by this module.
         /// </summary>
         static CCriticalSection g_criticalSection = new CCriticalSection();
         
